@@ -97,7 +97,7 @@ public class AudioManager : Singleton<AudioManager>
     }
     public void PlayTakeOrder()
     {
-        Source.PlayOneShot(ClientImpatient[Random.Range(0, ClientImpatient.Length - 1)], 1);
+        Source.PlayOneShot(TakeOrder[Random.Range(0, TakeOrder.Length - 1)], 1);
     }
     public void PlayTakeOrderBeep()
     {
