@@ -89,15 +89,15 @@ public class AudioManager : Singleton<AudioManager>
     }
     public void PlayClientImpatientAlert()
     {
-        Source.PlayOneShot(ClientImpatient[Random.Range(0, ClientImpatient.Length - 1)], 1);
+        Source.PlayOneShot(ClientImpatient[Random.Range(0, ClientImpatient.Length)], 1);
     }
     public void PlayClientLeaveAlert()
     {
-        Source.PlayOneShot(ClientLeave[Random.Range(0, ClientLeave.Length - 1)], 1);
+        Source.PlayOneShot(ClientLeave[Random.Range(0, ClientLeave.Length)], 1);
     }
     public void PlayTakeOrder()
     {
-        Source.PlayOneShot(TakeOrder[Random.Range(0, TakeOrder.Length - 1)], 1);
+        Source.PlayOneShot(TakeOrder[Random.Range(0, TakeOrder.Length)], 1);
     }
     public void PlayTakeOrderBeep()
     {

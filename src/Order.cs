@@ -9,8 +9,8 @@ public class Order
     public string CurrentOrderName;
 
 	/// <summary>
-	/// Static, so a name removed by an order stays removed for the rest of the process, across
-	/// scenes too.
+	/// Static, so a name removed by an order stays removed across scenes too, until every name has
+	/// been used and the list starts over.
 	/// </summary>
 	private static List<string> _orderNames = new List<string>()
 	{
@@ -81,15 +81,20 @@ public class Order
 
 
 	};
+	private static readonly List<string> _allOrderNames = new List<string>(_orderNames);
 	public Order(int orderIndex, int minRequirement, int maxRequirement)
 	{
 		KeysRequired = new List<InputMapperManager.KeysRequired>();
 		Status = new List<bool>();
+		if (_orderNames.Count == 0)
+		{
+			_orderNames.AddRange(_allOrderNames);
+		}
 		// The first four orders take names in list order. Because each used name is removed, index
 		// 0 yields a new name every time.
 		if (orderIndex > 3)
 		{
-			int randomOrderIndex = Random.Range(0, _orderNames.Count - 1);
+			int randomOrderIndex = Random.Range(0, _orderNames.Count);
 			CurrentOrderName = _orderNames[randomOrderIndex];
 		}
 		else

@@ -154,7 +154,7 @@ public class JobTests
         StartGame();
         var customer = All<EnemyController>().Single();
         Visit(customer);
-        Assert.Contains("[sound] TakeOrder1", Output);
+        Assert.Matches(@"\[sound\] TakeOrder\d", Output);
         Assert.DoesNotContain("[sound] ClientImpatient", Output);
         Assert.Equal("StatusWaiting", customer.GetComponentInChildren<EnemyHUD>().TaskStatus.sprite.name);
         var entry = All<InworldUIController>().Single();

@@ -29,6 +29,8 @@ public class RuleTests
         Assert.All(orders.SelectMany(o => o.KeysRequired), k => Assert.InRange(k, InputMapperManager.KeysRequired.Key1, InputMapperManager.KeysRequired.Key4));
         Assert.Equal(10, orders.Select(o => o.CurrentOrderName).Distinct().Count());
         Assert.Equal(3, new Order(4, 3, 3).KeysRequired.Count);
+        // More orders than dishes, as over many games: the list starts over instead of running out.
+        Assert.Equal(65, Enumerable.Range(0, 65).Select(i => new Order(0, 5, 8)).Count(o => o.CurrentOrderName != null));
     }
 
     [Fact]
