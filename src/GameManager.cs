@@ -44,8 +44,8 @@ public class GameManager : Singleton<GameManager>
             
             // The delay shrinks by 3 s per spawn: i=0 gives 15–20 s, i=3 gives 6–11 s, and from
             // i=5 on it stays at 4.9–5 s.
-            float minRange = Mathf.Max(4.9f, Mathf.Min(15f, 15f - (float)i * 3f));
-            float maxRange = Mathf.Max(5f, Mathf.Min(20f, 20f - (float)i * 3f));
+            float minRange = Mathf.Max(4.9f, Mathf.Min(15f, 15f - i * 3f));
+            float maxRange = Mathf.Max(5f, Mathf.Min(20f, 20f - i * 3f));
             
             yield return Timing.WaitForSeconds(
                 UnityEngine.Random.Range(

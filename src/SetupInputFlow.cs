@@ -69,7 +69,7 @@ public class SetupInputFlow : MonoBehaviour {
 				{
 					// Relies on the enum order Interact, Key1 to Key5, Complete, so each accepted
 					// key moves one step on.
-					State = (States) State + 1;
+					State = State + 1;
 					AudioManager.Instance.PlayAction(true);
 				}
 				else
