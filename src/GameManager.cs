@@ -22,7 +22,7 @@ public class GameManager : Singleton<GameManager>
     {
         base.Awake();
 
-        Singleton<AudioManager>.Instance.PlayAmbiance();
+        AudioManager.Instance.PlayAmbiance();
         _activeEnemies = new List<EnemyController>();
 
         _spawningEnemies = Timing.RunCoroutine(SpawnEnemies());
@@ -88,7 +88,7 @@ public class GameManager : Singleton<GameManager>
         if (!_spawningEnemies.HasValue && _activeEnemies.Count == 0)
         {
             Debug.Log("You're done!");
-            Singleton<UIManager>.Instance.ShowEndOfGame();
+            UIManager.Instance.ShowEndOfGame();
         }
     }
 
@@ -96,19 +96,19 @@ public class GameManager : Singleton<GameManager>
     {
         // This is invoked without a null check, so a handler must already be subscribed.
         OnEnemyOrderTaken(enemy);
-        Singleton<AudioManager>.Instance.PlayTakeOrder();
+        AudioManager.Instance.PlayTakeOrder();
     }
 
     public void CallRemove(EnemyController enemy)
     {
         OnEnemyRemoved(enemy);
-        Singleton<AudioManager>.Instance.PlayClientLeaveAlert();
+        AudioManager.Instance.PlayClientLeaveAlert();
     }
 
     public void CallGivenFood(EnemyController enemy)
     {
         OnEnemyFoodGiven(enemy);
-        Singleton<AudioManager>.Instance.PlayGiven();
+        AudioManager.Instance.PlayGiven();
     }
 
     

@@ -52,7 +52,7 @@ public class UIManager : Singleton<UIManager>
         ShowKitchenPrompt(false);
 
         // Interact must be bound before this Awake runs, or the dictionary lookup throws.
-        KitchenPrompt.text = $"Press [{Singleton<InputMapperManager>.Instance.KeyDictionary[InputMapperManager.KeysRequired.Interact]}]";
+        KitchenPrompt.text = $"Press [{InputMapperManager.Instance.KeyDictionary[InputMapperManager.KeysRequired.Interact]}]";
 
         EndOfGameUI.SetActive(false);
         EOGTitle.gameObject.SetActive(false);
@@ -96,11 +96,11 @@ public class UIManager : Singleton<UIManager>
                 // enemy is never also queued, so the Remove below only matters for waiting
                 // customers.
                 _currentEnemy = _waitingQueue.Count > 0 ? _waitingQueue.Dequeue() : null;
-                Singleton<CharacterControls>.Instance.CurrentEnemyLeft();
+                CharacterControls.Instance.CurrentEnemyLeft();
             }
             _waitingQueue.Remove(enemy);
             
-            Singleton<AudioManager>.Instance.PlayOrderDisapear();
+            AudioManager.Instance.PlayOrderDisapear();
         }
     }
 
@@ -121,10 +121,10 @@ public class UIManager : Singleton<UIManager>
             yield return Timing.WaitForSeconds(0.1f);   
         }
 
-        Singleton<AudioManager>.Instance.PlayGameOver();
+        AudioManager.Instance.PlayGameOver();
         yield return Timing.WaitForSeconds(0.5f);
         
-        Singleton<AudioManager>.Instance.PlayMenu();
+        AudioManager.Instance.PlayMenu();
         EndOfGameUI.SetActive(true);
         
         int correct = 0;
@@ -198,7 +198,7 @@ public class UIManager : Singleton<UIManager>
         }
         EOGTitle.gameObject.SetActive(true);
 
-        Singleton<AnalyticsManager>.Instance.SendCustomEvent("EndOfGame", new Dictionary<string, object>
+        AnalyticsManager.Instance.SendCustomEvent("EndOfGame", new Dictionary<string, object>
         {
             {"score", score.ToString()},
             {"correct", correct.ToString()},
@@ -242,7 +242,7 @@ public class UIManager : Singleton<UIManager>
     public void ShowKitchenPrompt(bool state)
     {
         KitchenPrompt.gameObject.SetActive(state);
-        if(state) Singleton<AudioManager>.Instance.PlayTakeOrderBeep();
+        if(state) AudioManager.Instance.PlayTakeOrderBeep();
     }
 
     public void ShowCookingMode(bool state)
