@@ -67,9 +67,7 @@ public class GameManager : Singleton<GameManager>
 
         for (int i = 0; i < _activeEnemies.Count; i++)
         {
-            var value = _activeEnemies[i].ReduceTimer(Time.deltaTime);
-            
-            if (!value) removeList.Add(_activeEnemies[i]);
+            if (!_activeEnemies[i].ReduceTimer(Time.deltaTime)) removeList.Add(_activeEnemies[i]);
         }
 
         foreach (var item in removeList)

@@ -177,10 +177,9 @@ public class UIManager : Singleton<UIManager>
         var score = completed > ignored ? 1 : 0;
         score += correct > incorrect ? 1 : 0;
         score += ignored == 0 ? 1 : 0;
-        string reportScore = score.ToString();
         
         ReportText.gameObject.SetActive(true);
-        ReportText.text = reportScore;
+        ReportText.text = score.ToString();
         switch (score)
         {
             case 3:
@@ -270,7 +269,7 @@ public class UIManager : Singleton<UIManager>
             _inputsSpawned.Clear();
         }
 
-        CurrentCookingElement.gameObject.SetActive(state);
+        CurrentCookingElement.SetActive(state);
     }
 
     public bool HandleCurrentInput(InputMapperManager.KeysRequired keyInputted)

@@ -88,7 +88,6 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
         public Transform transform { get; }
-        public GameObject gameObject => this;
         public bool activeSelf { get; internal set; } = true;
         public bool activeInHierarchy => !destroyed && activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
