@@ -15,9 +15,9 @@ public class SpecialQueue<T>
     public T Dequeue()
     {
         // Throws when empty, so callers check Count first.
-        var rt = list.First.Value;
+        var first = list.First.Value;
         list.RemoveFirst();
-        return rt;
+        return first;
     }
     
     public bool Remove(T t)
